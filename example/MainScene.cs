@@ -25,11 +25,18 @@ public static class MainScene
         Add<Collider2D>(bullet, "radius", 0.1f);
         Add<DestroyOnColl>(bullet, "SpawnOnCollision", true, "mToSpawnOnCollision", explosion);
 
-        GameObject ufo = new GameObject("UFO", false) { tag = "Enemy" };
+        // As in the layer collision matrix, the UFOs (layer 8) pass through their own shots (layer 9).
+        Physics2D.IgnoreLayerCollision(8, 9);
+        GameObject enemyBullet = new GameObject("EnemyBullet", false) { tag = "Enemy", layer = 9 };
+        Add<Rigidbody2D>(enemyBullet);
+        Add<Collider2D>(enemyBullet, "radius", 0.1f);
+        Add<DestroyOnColl>(enemyBullet);
+
+        GameObject ufo = new GameObject("UFO", false) { tag = "Enemy", layer = 8 };
         Add<SpriteRenderer>(ufo);
         Add<Collider2D>(ufo, "isTrigger", true);
         Add<UFOBehaviour>(ufo, "slider_speed", 2, "chaser_speed", 1.5f, "circler_speed", 2, "inner_circle", 3, "outer_circle", 2,
-            "angular_velocity_objective", 60, "angular_velocity_margin", 90, "explosion", explosion, "time_to_shot", 3,
+            "angular_velocity_objective", 60, "angular_velocity_margin", 90, "bullet", enemyBullet, "explosion", explosion, "time_to_shot", 5,
             "red", new Sprite(), "blue", new Sprite(), "yellow", new Sprite());
 
         GameObject hand = new GameObject("HandWithPen", false);

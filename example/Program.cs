@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class Program
 {
-    static readonly string[] Counted = { "UFO", "HandWithPen", "Winloux", "Bullet", "Explosion" };
+    static readonly string[] Counted = { "UFO", "HandWithPen", "Winloux", "Bullet", "EnemyBullet", "Explosion" };
 
     public static void Main(string[] args)
     {

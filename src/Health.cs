@@ -55,9 +55,8 @@ public class Health : MonoBehaviour
         // WaitForSeconds runs on scaled time, so pausing with timeScale 0 during these 6 seconds
         // holds the restart back.
         yield return new WaitForSeconds(6.0f);
-        // Time.timeScale is left at 0 after the reload, since the new scene does not reset it
-        // here.
-        Time.timeScale = 0;
+        // The new scene does not reset Time.timeScale, so it is set to run here.
+        Time.timeScale = 1;
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 }

@@ -158,9 +158,8 @@ public class MotherShipBehaviour : MonoBehaviour
             GameObject new_ship = Instantiate(alien_ship);
             ShipList.Add(new_ship);
 
-            // This is the new ship's own transform, so the excluded band is centred on its
-            // instantiated position, not on the player.
-            Transform myLocation = new_ship.GetComponent<Transform>();
+            // The excluded band is centred on the player.
+            Transform myLocation = GameObject.Find("Helicoptero").GetComponent<Transform>();
 
             bool coords_set = false;
 
@@ -238,14 +237,13 @@ public class MotherShipBehaviour : MonoBehaviour
 
             Transform pl = player.GetComponent<Transform>();
 
-            // The bounds test uses the bare fraction, not the fov-scaled offset, so the final
-            // position can still fall outside the arena.
-            if(ry + pl.position.y < -arena_height/2 || ry + pl.position.y > arena_height/2)
+            // The bounds test uses the fov-scaled offset that the final position uses.
+            if(player_fov_height * ry + pl.position.y < -arena_height/2 || player_fov_height * ry + pl.position.y > arena_height/2)
             {
                 ry = -ry;
             }
 
-            if(rx + pl.position.x < -arena_width/2|| rx + pl.position.x > arena_width/2)
+            if(player_fov_width * rx + pl.position.x < -arena_width/2|| player_fov_width * rx + pl.position.x > arena_width/2)
             {
                 rx = -rx;
             }
@@ -264,9 +262,8 @@ public class MotherShipBehaviour : MonoBehaviour
     /// </summary>
     public void EraseList()
     {
-        // Iterating forward while RemoveFromList shrinks the list skips every other ship, and
-        // Clear then drops the skipped ones untouched.
-        for(int i = 0; i < ShipList.Count; ++i)
+        // Iterating backward, so that RemoveFromList shrinking the list skips no ship.
+        for(int i = ShipList.Count - 1; i >= 0; --i)
         {
             ShipList[i].GetComponent<UFOBehaviour>().OnDestruction();
         }

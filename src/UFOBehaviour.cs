@@ -86,10 +86,11 @@ public class UFOBehaviour : MonoBehaviour
         }
         Move();
 
-        // The timer cycles every time_to_shot seconds, but Shoot is never called from here.
+        // The timer cycles every time_to_shot seconds, firing each time it comes round.
         if(shot_time > time_to_shot)
         {
             shot_time = (float)0;
+            Shoot();
         }
         else
         {
