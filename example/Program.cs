@@ -68,7 +68,7 @@ public static class Program
         string counts = string.Join(" ", Counted.Select(n => n + "=" + Engine.scene.Count(g => g.name == n + "(Clone)")));
         return string.Format(CultureInfo.InvariantCulture,
             "t={0:0.00} scale={1} pos=({2:0.00},{3:0.00}) rot={4:0} vel=({5:0.00},{6:0.00}) shield={7} wallet={8} gameover={9} {10}",
-            Time.time, Time.timeScale, position.x, position.y, System.Math.Atan2(-up.x, up.y) * 180 / System.Math.PI, velocity.x, velocity.y,
+            Time.time, Time.timeScale, position.x, position.y, System.Math.Atan2(0 - up.x, up.y) * 180 / System.Math.PI, velocity.x, velocity.y,
             GameObject.Find("ShieldAmount").GetComponent<Text>().text, GameObject.Find("Wallet").GetComponent<Text>().text,
             GameObject.Find("GameOver").GetComponent<Text>().enabled ? "shown" : "hidden", counts);
     }

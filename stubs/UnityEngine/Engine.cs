@@ -185,16 +185,10 @@ namespace UnityEngine
     {
         internal static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        public static void IgnoreLayerCollision(int layer1, int layer2)
         {
-            if (ignore)
-            {
-                ignored.Add((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
-            }
-            else
-            {
-                ignored.Remove((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
-            }
+            ignored.Add((layer1, layer2));
+            ignored.Add((layer2, layer1));
         }
     }
 
@@ -283,8 +277,7 @@ namespace UnityEngine
                 {
                     Collider2D a = colliders[i], b = colliders[j];
                     float reach = a.radius + b.radius;
-                    int low = Math.Min(a.gameObject.layer, b.gameObject.layer), high = Math.Max(a.gameObject.layer, b.gameObject.layer);
-                    if (a.gameObject == b.gameObject || Physics2D.ignored.Contains((low, high)) || (a.transform.position - b.transform.position).sqrMagnitude > reach * reach)
+                    if (a.gameObject == b.gameObject || Physics2D.ignored.Contains((a.gameObject.layer, b.gameObject.layer)) || (a.transform.position - b.transform.position).sqrMagnitude > reach * reach)
                     {
                         continue;
                     }
