@@ -30,7 +30,7 @@ public static class Program
     public static void Run(string line)
     {
         string[] tokens = line.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
-        int frames = 1;
+        int frames;
         if (tokens.Length > 0 && int.TryParse(tokens[0], out frames))
         {
             tokens = tokens.Skip(1).ToArray();

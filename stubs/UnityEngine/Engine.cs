@@ -205,7 +205,7 @@ namespace UnityEngine
             SceneManagement.SceneManager.Load();
             Time.deltaTime = 0.02f * Time.timeScale;
             Time.time += Time.deltaTime;
-            List<MonoBehaviour> live = scene.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+            List<MonoBehaviour> live = All<MonoBehaviour>().ToList();
             foreach (MonoBehaviour b in live.Where(b => !b.awoken))
             {
                 b.awoken = true;
@@ -265,11 +265,11 @@ namespace UnityEngine
 
         static void Physics()
         {
-            foreach (Rigidbody2D body in scene.SelectMany(g => g.components).OfType<Rigidbody2D>())
+            foreach (Rigidbody2D body in All<Rigidbody2D>())
             {
                 body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
             }
-            List<Collider2D> colliders = scene.SelectMany(g => g.components).OfType<Collider2D>().ToList();
+            List<Collider2D> colliders = All<Collider2D>().ToList();
             HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
             {
@@ -300,6 +300,8 @@ namespace UnityEngine
             }
             contacts = touching;
         }
+
+        static IEnumerable<T> All<T>() => scene.SelectMany(g => g.components).OfType<T>();
 
         static void Send(GameObject target, string message, object argument)
         {
