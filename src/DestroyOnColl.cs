@@ -41,7 +41,7 @@ public class DestroyOnColl : MonoBehaviour
             return;
         }
 
-        GameObject mEffect = (GameObject)(Instantiate(mToSpawnOnCollision, GetComponentInParent<Transform>().position, GetComponentInParent<Transform>().rotation));
+        Instantiate(mToSpawnOnCollision, GetComponentInParent<Transform>().position, GetComponentInParent<Transform>().rotation);
     }
 
     void OnTriggerEnter2D(Collider2D other)
@@ -58,6 +58,6 @@ public class DestroyOnColl : MonoBehaviour
             return;
         }
 
-        GameObject mEffect = (GameObject)(Instantiate(mToSpawnOnCollision, GetComponentInParent<Transform>().position, GetComponentInParent<Transform>().rotation));
+        Instantiate(mToSpawnOnCollision, GetComponentInParent<Transform>().position, GetComponentInParent<Transform>().rotation);
     }
 }

@@ -61,7 +61,7 @@ public class MotherShipBehaviour : MonoBehaviour
         spawning_fast = false;
         // Starting above slow_spawning_time makes the CheckForSpawning call in Start spawn a wave
         // at once.
-        time = slow_spawning_time + (float)1;
+        time = slow_spawning_time + 1;
         counter_fast_spawn = 0;
         counter_spawn_amount = 0;
         rescue_time = 0;
@@ -142,14 +142,14 @@ public class MotherShipBehaviour : MonoBehaviour
 
             // Resetting only after a spawn means the interval counts from the last wave, not from
             // the mode change.
-            time = (float)0;
+            time = 0;
         }
     }
 
     private void Spawn()
     {
-        float new_y = (float)0;
-        float new_x = (float)0;
+        float new_y = 0;
+        float new_x = 0;
 
         // Each ship is placed by rejection sampling until it lands outside the fov band on both
         // axes.
@@ -248,7 +248,7 @@ public class MotherShipBehaviour : MonoBehaviour
                 rx = -rx;
             }
 
-            HandWithPen.GetComponent<Transform>().position = new Vector3(player_fov_width * rx + pl.position.x, player_fov_height * ry + pl.position.y, (float)0);
+            HandWithPen.GetComponent<Transform>().position = new Vector3(player_fov_width * rx + pl.position.x, player_fov_height * ry + pl.position.y, 0);
         }
     }
 

@@ -26,7 +26,7 @@ public class PlayerShoot : MonoBehaviour
     {
         if (Input.GetButtonDown("Fire1"))
         {
-            GameObject mShot = (GameObject)(Instantiate(mNormalBullet, mSpawn1.position, GetComponentInParent<Transform>().rotation));
+            GameObject mShot = Instantiate(mNormalBullet, mSpawn1.position, GetComponentInParent<Transform>().rotation);
 
             // Fixed speed of 20 units per second, independent of the ship's own velocity.
             mShot.GetComponent<Rigidbody2D>().velocity = GetComponentInParent<Transform>().up * 20;
@@ -34,7 +34,7 @@ public class PlayerShoot : MonoBehaviour
             // Bullets are destroyed after mLifeTime seconds even if they hit nothing.
             Destroy(mShot, mLifeTime);
 
-            mShot = (GameObject)(Instantiate(mNormalBullet, mSpawn2.position, GetComponentInParent<Transform>().rotation));
+            mShot = Instantiate(mNormalBullet, mSpawn2.position, GetComponentInParent<Transform>().rotation);
 
             mShot.GetComponent<Rigidbody2D>().velocity = GetComponentInParent<Transform>().up * 20;
 

@@ -26,7 +26,7 @@ public class RescueLogic : MonoBehaviour
 
     void Start()
     {
-        elapsed_time = (float)0;
+        elapsed_time = 0;
     }
 
     void Update()

@@ -89,7 +89,7 @@ public class UFOBehaviour : MonoBehaviour
         // The timer cycles every time_to_shot seconds, firing each time it comes round.
         if(shot_time > time_to_shot)
         {
-            shot_time = (float)0;
+            shot_time = 0;
             Shoot();
         }
         else
@@ -205,7 +205,7 @@ public class UFOBehaviour : MonoBehaviour
         if (mode == 0)
         {
             Vector3 oriente = (player.GetComponent<Transform>().position - this.gameObject.GetComponent<Transform>().position).normalized;
-            mShot = (GameObject)(Instantiate(bullet, this.gameObject.GetComponent<Transform>().position, Quaternion.LookRotation(oriente)));
+            mShot = Instantiate(bullet, this.gameObject.GetComponent<Transform>().position, Quaternion.LookRotation(oriente));
             mShot.GetComponent<Rigidbody2D>().velocity = new Vector2(oriente.x,oriente.y)*6;
             Destroy(mShot, 5);
         }
