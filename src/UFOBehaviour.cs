@@ -144,7 +144,7 @@ public class UFOBehaviour : MonoBehaviour
             {
                 // Acos gives only 0 to 180 degrees, so the y comparison below moves the angle into
                 // 180 to 360 when the ship is below the player.
-                angle = Mathf.Rad2Deg * Mathf.Acos(Vector3.Dot((new Vector3(1,0,0)).normalized,(this.GetComponent<Transform>().position - player.GetComponent<Transform>().position).normalized));
+                angle = Mathf.Rad2Deg * Mathf.Acos(Vector3.Dot(Vector3.right,(this.GetComponent<Transform>().position - player.GetComponent<Transform>().position).normalized));
                 
                 if(player.GetComponent<Transform>().position.y > this.GetComponent<Transform>().position.y)
                 {
