@@ -159,7 +159,7 @@ public class MotherShipBehaviour : MonoBehaviour
             ShipList.Add(new_ship);
 
             // The excluded band is centred on the player.
-            Transform myLocation = GameObject.Find("Helicoptero").GetComponent<Transform>();
+            Transform player_location = GameObject.Find("Helicoptero").GetComponent<Transform>();
 
             bool coords_set = false;
 
@@ -171,11 +171,11 @@ public class MotherShipBehaviour : MonoBehaviour
             {
                 new_y = Random.Range(-0.5f, 0.5f) * arena_height;
 
-                if (new_y < myLocation.position.y - player_fov_height / 2)
+                if (new_y < player_location.position.y - player_fov_height / 2)
                 {
                     //We are done
                 }
-                else if (new_y > myLocation.position.y + player_fov_height / 2)
+                else if (new_y > player_location.position.y + player_fov_height / 2)
                 {
                     //We are done
                 }
@@ -190,11 +190,11 @@ public class MotherShipBehaviour : MonoBehaviour
             {
                 new_x = Random.Range(-0.5f, 0.5f) * arena_width;
 
-                if (new_x < myLocation.position.x - player_fov_width / 2)
+                if (new_x < player_location.position.x - player_fov_width / 2)
                 {
                     //We are done
                 }
-                else if (new_x > myLocation.position.x + player_fov_width / 2)
+                else if (new_x > player_location.position.x + player_fov_width / 2)
                 {
                     //We are done
                 }
@@ -212,21 +212,21 @@ public class MotherShipBehaviour : MonoBehaviour
 
     private void SpawnRescue()
     {
-        int or1 = Random.Range(0, 2);
-        if (or1 == 0)
+        int y_sign = Random.Range(0, 2);
+        if (y_sign == 0)
         {
-            or1 = -1;
+            y_sign = -1;
         }
-        int or2 = Random.Range(0, 2);
-        if (or2 == 0)
+        int x_sign = Random.Range(0, 2);
+        if (x_sign == 0)
         {
-            or2 = -1;
+            x_sign = -1;
         }
 
         // Offset is 10% to 45% of the fov on each axis, e.g. rx 0.3 with fov width 20 places the
         // rescue 6 units sideways.
-        float ry = Random.Range(0.1f, 0.45f) * or1;
-        float rx = Random.Range(0.1f, 0.45f) * or2;
+        float ry = Random.Range(0.1f, 0.45f) * y_sign;
+        float rx = Random.Range(0.1f, 0.45f) * x_sign;
 
         GameObject player = GameObject.Find("Helicoptero");
 
