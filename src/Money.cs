@@ -41,9 +41,9 @@ public class Money : MonoBehaviour
         {
             count = 0;
             // Relies on the object tagged "Player" carrying a Health component.
-            GameObject py = GameObject.FindGameObjectWithTag("Player");
-            Health heal = py.GetComponent<Health>();
-            heal.Heal();
+            GameObject player = GameObject.FindGameObjectWithTag("Player");
+            Health health = player.GetComponent<Health>();
+            health.Heal();
         }
         
         
